@@ -31,6 +31,61 @@ public static class Program
         Console.WriteLine("Resolution set to " + Screen.width + "x" + Screen.height + ", scene " + Host.SceneName);
         Host.Run(5f);
         PrintMenu();
+        StartAnimation menu = Host.Find<StartAnimation>();
+
+        Host.Find<GameManager>().addCoins();
+        Console.WriteLine("Pressed +500: coins " + PlayerPrefs.GetInt("Coins"));
+        menu.storeButton();
+        StoreManager store = Host.Find<StoreManager>();
+        store.setShowItem("W");
+        Host.Run(1.6f);
+        Transform tile = store.itemsHolder.transform.GetChild(0);
+        Console.WriteLine("Store, wheels: " + store.itemsHolder.transform.childCount + " items, first "
+            + tile.GetChild(1).GetComponent<Image>().sprite.name + " for " + tile.GetChild(0).GetComponent<Text>().text);
+        Tap(tile.position.x, tile.position.y);
+        store.yes();
+        Console.WriteLine("Bought " + string.Join(", ", PlayerPrefsX.GetStringArray("WheelsEquipment")) + ": coins " + PlayerPrefs.GetInt("Coins"));
+        menu.backStoreButton();
+        Host.Run(1f);
+
+        menu.customizeButton();
+        CustomizeManager customize = Host.Find<CustomizeManager>();
+        customize.setItems("W");
+        Host.Run(1.6f);
+        Transform item = customize.itemsHolder.transform.GetChild(0);
+        Tap(item.position.x, item.position.y);
+        Tap(item.position.x, item.position.y);
+        Console.WriteLine("Customise: equipped wheels " + PlayerPrefs.GetString("PlayerWheels"));
+        menu.backCustomizeButton();
+        Host.Run(1f);
+
+        menu.levelsButton();
+        Host.Run(1.6f);
+        PrintLevels(Host.Find<LevelsUIManager>());
+        menu.backLevelsButton();
+        Host.Run(1f);
+    }
+
+    static void PrintLevels(LevelsUIManager levels)
+    {
+        Console.WriteLine("Level picker:");
+        foreach (Transform row in levels.LevelHolder.transform)
+        {
+            if (row.GetComponent<GridLayoutGroup>() != null)
+            {
+                string line = "";
+                foreach (Transform button in row)
+                {
+                    bool locked = button.GetComponent<Image>().sprite?.name == "lockedLevelButton";
+                    line += " " + button.GetChild(0).GetComponent<Text>().text + (locked ? "(locked)" : "");
+                }
+                Console.WriteLine("  levels:" + line);
+            }
+            else
+            {
+                Console.WriteLine("  world " + row.GetChild(0).GetComponent<Image>().sprite.name);
+            }
+        }
     }
 
     static void PrintMenu()
