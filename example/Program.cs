@@ -17,6 +17,36 @@ public static class Program
         Host.Frame(Finger(x, y, TouchPhase.Ended));
     }
 
+    /// <summary>A finger that lands on the first point, slides through the others and lifts.</summary>
+    public static void Stroke(params Vector2[] points)
+    {
+        Host.Frame(Finger(points[0].x, points[0].y, TouchPhase.Began));
+        foreach (Vector2 p in points) Host.Frame(Finger(p.x, p.y, TouchPhase.Moved));
+        Vector2 last = points[points.Length - 1];
+        Host.Frame(Finger(last.x, last.y, TouchPhase.Ended));
+    }
+
+    /// <summary>Puts the bike's body at (x, y) and its wheels under it, where the joints hold them.</summary>
+    public static void PlaceBike(float x, float y)
+    {
+        Transform bike = Host.Find<PlayerMovement>().GetActivePlayer().transform;
+        bike.GetChild(0).position = new Vector3(x, y, 0);
+        bike.GetChild(1).position = new Vector3(x - 0.8f, y - 0.5f, 0);
+        bike.GetChild(2).position = new Vector3(x + 0.8f, y - 0.5f, 0);
+    }
+
+    /// <summary>Moves the bike right a little each frame, as the physics would when its motor turns.</summary>
+    public static void RideTo(float x)
+    {
+        for (Transform body = Body(); body.position.x < x && Host.Find<PlayerMovement>() != null; body = Body())
+        {
+            PlaceBike(body.position.x + 0.04f, body.position.y);
+            Host.Frame();
+        }
+    }
+
+    static Transform Body() => Host.Find<PlayerMovement>().GetActivePlayer().transform.GetChild(0);
+
     public static void RunUntilScene(string name, int maxFrames = 600)
     {
         for (int i = 0; i < maxFrames && Host.SceneName != name; i++) Host.Frame();
@@ -64,6 +94,39 @@ public static class Program
         PrintLevels(Host.Find<LevelsUIManager>());
         menu.backLevelsButton();
         Host.Run(1f);
+
+        menu.startButton();
+        RunUntilScene("Tutorials1");
+        PlayTutorial();
+        PrintMenu();
+    }
+
+    static void PlayTutorial()
+    {
+        TutorialLevel tutorial = Host.Find<TutorialLevel>();
+        LevelManager level = Host.Find<LevelManager>();
+        Console.WriteLine("Level " + Host.SceneName + ": the items camera pans over the level");
+        for (int i = 0; i < 600 && !tutorial.TutorialCanvas.gameObject.activeSelf; i++) Host.Frame();
+        Console.WriteLine("Tutorial panel 1 shown at " + Time.time.ToString("0.0") + " s; closing panels 1 to 3");
+        tutorial.x1();
+        tutorial.x2();
+        tutorial.x3();
+        Stroke(new Vector2(700, 300), new Vector2(800, 310), new Vector2(900, 320), new Vector2(1000, 330));
+        Console.WriteLine("Drew a stroke: " + GameObject.FindGameObjectsWithTag("Holder").Length + " holder, "
+            + GameObject.FindGameObjectsWithTag("Drawn").Length + " line pieces, ink " + level.drawPercentage.text);
+        PlaceBike(-5, -3);
+        RideTo(8.5f);
+        Console.WriteLine("Rode to the tutorial sign: panel 4 " + (tutorial.four.activeSelf ? "shown" : "hidden"));
+        tutorial.x4();
+        tutorial.x4();
+        RideTo(21);
+        Console.WriteLine("Victory window: " + level.completedText.text + ", coins " + level.coins.text + ", stars "
+            + level.starsHolder.sprite.name + ", world title " + level.title.GetComponent<Image>().sprite.name);
+        Console.WriteLine("Saved: coins " + PlayerPrefs.GetInt("Coins") + ", Tutorials1 stars " + PlayerPrefs.GetInt("Tutorials1Stars")
+            + ", Tutorials open until " + PlayerPrefs.GetInt("TutorialsOpenUntil"));
+        level.goToMainMenu();
+        RunUntilScene("Main");
+        Host.Run(5f);
     }
 
     static void PrintLevels(LevelsUIManager levels)
