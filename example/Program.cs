@@ -35,17 +35,18 @@ public static class Program
         bike.GetChild(2).position = new Vector3(x + 0.8f, y - 0.5f, 0);
     }
 
-    /// <summary>Moves the bike right a little each frame, as the physics would when its motor turns.</summary>
+    /// <summary>Moves the bike right a little each frame, as the physics would when its motor turns,
+    /// until it reaches x or the level is left.</summary>
     public static void RideTo(float x)
     {
-        for (Transform body = Body(); body.position.x < x && Host.Find<PlayerMovement>() != null; body = Body())
+        PlayerMovement rider = Host.Find<PlayerMovement>();
+        while (rider && rider.GetActivePlayer().transform.GetChild(0).position.x < x)
         {
-            PlaceBike(body.position.x + 0.04f, body.position.y);
+            Vector3 body = rider.GetActivePlayer().transform.GetChild(0).position;
+            PlaceBike(body.x + 0.04f, body.y);
             Host.Frame();
         }
     }
-
-    static Transform Body() => Host.Find<PlayerMovement>().GetActivePlayer().transform.GetChild(0);
 
     public static void RunUntilScene(string name, int maxFrames = 600)
     {
