@@ -248,12 +248,8 @@ public static class Scenes
             Add<SpriteRenderer>(wheel);
             Obj("Marker", wheel.transform, 0, 0);
         }
-        foreach (GameObject wheel in new[] { rear, front })
-        {
-            WheelJoint2D joint = Add<WheelJoint2D>(body);
-            joint.connectedBody = wheel.GetComponent<Rigidbody2D>();
-            joint.motor = new JointMotor2D { motorSpeed = 0, maxMotorTorque = 10000 };
-        }
+        Add<WheelJoint2D>(body);
+        Add<WheelJoint2D>(body);
         Obj("From", body.transform, 0, 0.5f);
         Obj("To", body.transform, 0, 1.5f);
         Obj("FromToBack", body.transform, -0.7f, -0.2f);

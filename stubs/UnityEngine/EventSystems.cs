@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+    public enum EventTriggerType { PointerDown, PointerUp, PointerClick }
 
     public class BaseEventData
     {
@@ -24,8 +24,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public GraphicRaycaster module { get; set; }
-        public Vector2 screenPosition { get; set; }
     }
 
     public class EventSystem : Behaviour

@@ -9,16 +9,8 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public class Rigidbody : Component
@@ -28,7 +20,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
@@ -63,7 +54,7 @@ namespace UnityEngine
             var hits = new List<RaycastHit>();
             foreach (BoxCollider box in World.Live<BoxCollider>())
             {
-                if (!box.enabled || box.gameObject.layer == 2) continue;
+                if (box.gameObject.layer == 2) continue;
                 Quaternion r = box.transform.rotation;
                 Vector3[] axes = { r * Vector3.right, r * Vector3.up, r * Vector3.forward };
                 Vector3 half = Vector3.Scale(box.size, box.transform.lossyScale) / 2f;

@@ -11,13 +11,11 @@ namespace UnityEngine
     public struct JointMotor2D
     {
         public float motorSpeed { get; set; }
-        public float maxMotorTorque { get; set; }
     }
 
     public class Rigidbody2D : Component
     {
         public float gravityScale { get; set; } = 1f;
-        public Vector2 velocity { get; set; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 
         public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { }
@@ -26,8 +24,6 @@ namespace UnityEngine
     public class WheelJoint2D : Behaviour
     {
         public JointMotor2D motor { get; set; }
-        public bool useMotor { get; set; } = true;
-        public Rigidbody2D connectedBody { get; set; }
     }
 
     public class Collider2D : Behaviour
@@ -48,7 +44,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1, 1);
 
         internal override Vector2 Half => size / 2f;
     }

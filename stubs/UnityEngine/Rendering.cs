@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public Material material { get; set; }
     }
@@ -41,14 +40,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
         public void PlayOneShot(AudioClip clip, float volumeScale) => World.lastOneShot = (clip, volumeScale);
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float aspect => (float)Screen.width / Screen.height;
 

@@ -18,9 +18,9 @@ namespace UnityEngine
         public static float fixedDeltaTime => 0.02f;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
-    public enum KeyCode { None, Escape, Q, R, W }
+    public enum KeyCode { Escape, Q, R, W }
 
     public struct Touch
     {
@@ -65,12 +65,10 @@ namespace UnityEngine
 
         public static int width { get; internal set; } = 1280;
         public static int height { get; internal set; } = 720;
-        public static bool fullScreen { get; set; }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
-            fullScreen = fullscreen;
             if (!locked) pending = (width, height);
         }
 
@@ -81,7 +79,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android }
 
     public static class Application
     {
@@ -93,10 +91,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Write(message?.ToString() ?? "Null");
         public static void LogError(object message) => Write("Error: " + message);
         public static void LogException(Exception exception) => Write("Exception: " + exception);
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void Break() { }
@@ -114,8 +110,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() => values.Clear();
-        public static void DeleteKey(string key) => values.Remove(key);
-        public static void Save() { }
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
@@ -146,10 +140,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random generator = new System.Random();
+        static readonly System.Random generator = new System.Random();
 
-        public static void InitState(int seed) => generator = new System.Random(seed);
         public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
-        public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
     }
 }

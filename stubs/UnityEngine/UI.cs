@@ -58,7 +58,7 @@ namespace UnityEngine.UI
             var drawn = new List<Graphic>();
             Collect(transform, eventData.position, drawn);
             for (int i = drawn.Count - 1; i >= 0; i--)
-                resultAppendList.Add(new RaycastResult { gameObject = drawn[i].gameObject, module = this, screenPosition = eventData.position });
+                resultAppendList.Add(new RaycastResult { gameObject = drawn[i].gameObject });
         }
 
         static void Collect(Transform t, Vector2 point, List<Graphic> drawn)
