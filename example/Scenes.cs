@@ -65,11 +65,7 @@ public static class Scenes
         return canvas;
     }
 
-    static SpriteRenderer Sprite(string name, float x, float y)
-    {
-        SpriteRenderer sr = Obj(name, null, x, y).AddComponent<SpriteRenderer>();
-        return sr;
-    }
+    static SpriteRenderer Sprite(string name, float x, float y) => Obj(name, null, x, y).AddComponent<SpriteRenderer>();
 
     static GridLayoutGroup Grid(GameObject g, float cellW, float cellH, Vector2 spacing, int columns)
     {

@@ -44,18 +44,12 @@ namespace EngineStandIn
         /// <summary>Takes an object tree out of the scene: a template for Instantiate.</summary>
         public static GameObject Prefab(GameObject root)
         {
-            foreach (GameObject g in World.objects.Where(g => IsUnder(g.transform, root.transform)).ToList())
+            foreach (GameObject g in World.objects.Where(g => World.IsUnder(g.transform, root.transform)).ToList())
             {
                 g.inScene = false;
                 World.objects.Remove(g);
             }
             return root;
-        }
-
-        static bool IsUnder(Transform t, Transform root)
-        {
-            for (; t != null; t = t.parent) if (t == root) return true;
-            return false;
         }
 
         /// <summary>An asset as the inspector would reference it (sprite, audio clip, material).</summary>
