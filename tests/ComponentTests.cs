@@ -96,13 +96,19 @@ public class ComponentTests : GameTest
     }
 
     [Fact]
-    public void DrawIgnoresTouchesOverItsCanvasAndDeleteLinesRemovesTheSegments()
+    public void DrawIgnoresTouchesOverItsCanvasOrOffEveryColliderAndDeleteLinesRemovesTheSegments()
     {
         Draw draw = DrawScene();
         Host.Frame(Program.Finger(100, 1000, TouchPhase.Began));
         Host.Frame(Program.Finger(100, 1000, TouchPhase.Moved));
         Host.Frame(Program.Finger(110, 990, TouchPhase.Moved));
         Assert.Null(GameObject.FindGameObjectWithTag("Holder"));
+        // Beside the drawing area the camera ray hits nothing: Draw reads the empty hit's
+        // transform, which throws, and the engine logs it.
+        Program.Stroke(Px(8.5f, -3), Px(8.6f, -2.5f));
+        Assert.Null(GameObject.FindGameObjectWithTag("Holder"));
+        Assert.Contains(Host.Logs, l => l.Contains("NullReferenceException"));
+        Assert.Equal(30f, draw.drawingSlider.value);
         Program.Stroke(Px(-4, 1), Px(-3, 1), Px(-2, 1));
         Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Drawn"));
         draw.deleteLines();

@@ -83,7 +83,7 @@ namespace UnityEngine
                 {
                     if (Math.Abs(pd[i]) < 1e-7f)
                     {
-                        if (Math.Abs(po[i]) > h[i]) near = float.PositiveInfinity;
+                        if (Math.Abs(po[i]) > h[i]) far = -1;
                         continue;
                     }
                     float t1 = (-h[i] - po[i]) / pd[i], t2 = (h[i] - po[i]) / pd[i];
