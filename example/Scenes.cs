@@ -356,7 +356,6 @@ public static class Scenes
         draw.drawingSlider = ink;
         draw.drawingPercentage = percentage;
         draw.drawingAmount = 30;
-        ink.maxValue = draw.drawingAmount;
         draw.GameUI = gameUI;
         draw.MenuUI = menu;
         draw.SuggestionsUI = suggestion;

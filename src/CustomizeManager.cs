@@ -258,7 +258,7 @@ public class CustomizeManager : MonoBehaviour {
 
             // The raycast is assumed to return the highlight image first and the item second, so
             // at least two hits are needed.
-            if (results.Count > 0)
+            if (results.Count > 1)
             {
                 if (lastClickedItem == null)
                     lastClickedItem = results[1].gameObject.transform.GetChild(1).GetComponent<Image>();

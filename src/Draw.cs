@@ -79,8 +79,8 @@ public class Draw : MonoBehaviour
         dictionaryBackward = new Dictionary<string, int>();
 
         //Drawing Slider
-        drawingSlider.value = drawingAmount;
         drawingSlider.maxValue = drawingAmount;
+        drawingSlider.value = drawingAmount;
 
         grc = canvas.GetComponent<GraphicRaycaster>();
 
@@ -180,9 +180,9 @@ public class Draw : MonoBehaviour
                         RaycastHit2D hit = Physics2D.Raycast(newRay.origin, newRay.direction);
 
 
-                        // Skips frames where the hit point equals the last point, avoiding
-                        // zero-length segments.
-                        if (hit.point != lastPos)
+                        // Skips frames with no hit, or where the hit point equals the last
+                        // point, avoiding zero-length segments.
+                        if (hit && hit.point != lastPos)
                         {
                             //If in Drawing Area
                             if (hit.transform.tag == "DrawingArea")
@@ -234,6 +234,7 @@ public class Draw : MonoBehaviour
                                             else
                                             {
                                                 print("Passed through an Object");
+                                                trackPoints.RemoveAt(trackPoints.Count - 1);
                                                 intersected = true;
 
                                             }
@@ -284,7 +285,7 @@ public class Draw : MonoBehaviour
                                     if (a.Contains("Drawn") && !a.Contains("Wall") && !a.Contains("Holder"))
                                     {
                                         if (directionLine != null)
-                                            Destroy(directionLine);
+                                            Destroy(directionLine.gameObject);
 
 
                                         intersected = false;
@@ -294,7 +295,7 @@ public class Draw : MonoBehaviour
                                     if (!a.Contains("Wall") && !a.Contains("Holder"))
                                     {
                                         if (directionLine != null)
-                                            Destroy(directionLine);
+                                            Destroy(directionLine.gameObject);
 
 
                                         intersected = false;
@@ -386,7 +387,7 @@ public class Draw : MonoBehaviour
                         intersected = false;
 
                         //Destroy the direction line
-                        Destroy(directionLine);
+                        if (directionLine != null) Destroy(directionLine.gameObject);
 
 
                         //Check if it passed through an Object when it ended the drawing (Quick Movements)
@@ -535,12 +536,11 @@ public class Draw : MonoBehaviour
 
 
     /// <summary>
-    /// Checks the whole stroke from the newest point back; the loop stops at index 1, so the first
-    /// segment is never checked.
+    /// Checks the whole stroke from the newest point back to the first segment.
     /// </summary>
     Vector2 checkPath()
     {
-        for (int i = trackPoints.Count - 1; i > 1; i--)
+        for (int i = trackPoints.Count - 1; i > 0; i--)
         {
 
 
@@ -599,7 +599,7 @@ public class Draw : MonoBehaviour
     {
 
         if (directionLine != null)
-            Destroy(directionLine);
+            Destroy(directionLine.gameObject);
 
         // Points within 3 units of the sentinel are treated as no last position, so no line is
         // drawn.

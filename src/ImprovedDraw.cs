@@ -56,7 +56,7 @@ public class ImprovedDraw : MonoBehaviour
             // Resetting lastPos to checkVector marks the next press as the start of a new stroke.
             lastPos = checkVector;
 
-            Destroy(directionLine);
+            if (directionLine != null) Destroy(directionLine.gameObject);
             trackPoints.Clear();
             dictionary.Clear();
 
@@ -121,6 +121,7 @@ public class ImprovedDraw : MonoBehaviour
                                     else
                                     {
                                         intersectFlag = true;
+                                        lastPos.z = lastPos.z + distanceFromScreen;
                                     }
                                 }
                                 else
@@ -160,7 +161,7 @@ public class ImprovedDraw : MonoBehaviour
                         {
                             if(directionLine != null)
                             {
-                                Destroy(directionLine);
+                                Destroy(directionLine.gameObject);
                             }
 
                             lastPos.z = lastPos.z - distanceFromScreen;
@@ -178,7 +179,7 @@ public class ImprovedDraw : MonoBehaviour
                                 {
                                     if (directionLine != null)
                                     {
-                                        Destroy(directionLine);
+                                        Destroy(directionLine.gameObject);
                                     }
 
                                     lastPos.z = lastPos.z - distanceFromScreen;
@@ -273,7 +274,7 @@ public class ImprovedDraw : MonoBehaviour
     {
         if(directionLine != null)
         {
-            Destroy(directionLine);
+            Destroy(directionLine.gameObject);
         }
 
         // No guide line is drawn when the start point is within 3 units of checkVector, i.e. while

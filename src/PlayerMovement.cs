@@ -138,9 +138,8 @@ public class PlayerMovement : MonoBehaviour
 
             // Check if upside down is true and set our flag accordingly
             stuck = checkIfPlayerIsStuck(fromToBack.transform.position, toBack.transform.position);
-            // Only the front probe's result is kept, because this assignment overwrites the rear
-            // probe's result from the line above.
-            stuck = checkIfPlayerIsStuck(fromToFront.transform.position, toFront.transform.position);
+            // Either probe finding drawn terrain counts as stuck.
+            stuck = stuck || checkIfPlayerIsStuck(fromToFront.transform.position, toFront.transform.position);
             InstantiateNewPrefab = checkIfBikeIsUpsideDown(from.transform.position, to.transform.position);
             
 
@@ -247,9 +246,9 @@ public class PlayerMovement : MonoBehaviour
             {
                 GasTimer = Time.time;
                 stopGasTimer = true;
-                // The comparison is <=, so a speed already at maxBwdSpeed can still take one more
-                // step up. With the defaults it tops out at 2020.
-                if (motorBackRight.motorSpeed <= maxBwdSpeed)
+                // The speed rises by 20 per step while it is below maxBwdSpeed, so with the
+                // defaults it tops out at 2000.
+                if (motorBackRight.motorSpeed < maxBwdSpeed)
                 {
                     motorBackRight.motorSpeed += 20;
                 }

@@ -48,11 +48,10 @@ public class SimpleDraw : MonoBehaviour {
     {
         //set last position to check vector
         lastPos = checkVector;
-        // Value is set before maxValue, so if drawingAmount exceeds the slider's current maximum
-        // the value is clamped until both are re-read; the percentage text assumes maxValue equals
-        // drawingAmount.
-        drawingSlider.value = drawingAmount;
+        // maxValue is raised first, so the value is not clamped to the slider's old maximum; the
+        // percentage text assumes maxValue equals drawingAmount.
         drawingSlider.maxValue = drawingAmount;
+        drawingSlider.value = drawingAmount;
         grcForGameUI = GameUI.GetComponent<GraphicRaycaster>();
         grcForSuggestionsUI = SuggestionsUI.GetComponent<GraphicRaycaster>();
         grcForMenuUI = MenuUI.GetComponent<GraphicRaycaster>();
@@ -85,12 +84,12 @@ public class SimpleDraw : MonoBehaviour {
                     {
                         Ray Ray = cam.ScreenPointToRay(Input.GetTouch(0).position);                                 //generate a ray from the touching location
                         // Physics2D.Raycast is given a 3D ray's origin and direction truncated to
-                        // 2D; if nothing is hit, hit.point is zero and a ball is placed there.
+                        // 2D; if nothing is hit, nothing is drawn.
                         RaycastHit2D hit = Physics2D.Raycast(Ray.origin, Ray.direction);                            //gor and check if something hit
                         Vector3 point = hit.point;                                                                  //get the point on the screen (flat plain)
                         // Skips creating a duplicate ball when the finger reports movement but
                         // lands on the same hit point.
-                        if (!point.Equals((Vector3)lastPos))
+                        if (hit && !point.Equals((Vector3)lastPos))
                         {
                             // First moved frame after a release starts a new stroke, so each
                             // stroke gets its own numbered Holder parent that later balls and
@@ -116,10 +115,11 @@ public class SimpleDraw : MonoBehaviour {
                         }
 
                     // Exact equality works because the slider clamps at its minimum; once empty,
-                    // stop blocks all further touches until stopDrawing(false).
+                    // the stroke ends and stop blocks all further touches until stopDrawing(false).
                     if (drawingSlider.value == 0)
                     {
                         stop = true;
+                        lastPos = checkVector;
                     }
                 }
             }

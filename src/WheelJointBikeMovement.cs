@@ -283,7 +283,7 @@ public class WheelJointBikeMovement : MonoBehaviour
                     motorBackLeft.motorSpeed = Mathf.Clamp(motorBackLeft.motorSpeed - brakeSpeed * Time.deltaTime, 0, maxBwdSpeed);
                     motorFrontLeft.motorSpeed = Mathf.Clamp(motorFrontLeft.motorSpeed - brakeSpeed * Time.deltaTime, 0, maxBwdSpeed);
                 }
-                else if (motorBackRight.motorSpeed < 0)
+                else if (motorBackLeft.motorSpeed < 0)
                 {
                     motorBackLeft.motorSpeed = Mathf.Clamp(motorBackLeft.motorSpeed + brakeSpeed * Time.deltaTime, maxFwdSpeed, 0);
                     motorFrontLeft.motorSpeed = Mathf.Clamp(motorFrontLeft.motorSpeed + brakeSpeed * Time.deltaTime, maxFwdSpeed, 0);
@@ -348,7 +348,7 @@ public class WheelJointBikeMovement : MonoBehaviour
 
             motorBackLeft.motorSpeed = 0f;
             var QuaternionLeft = carBodyLeft.transform.rotation;
-            carBodyLeft.transform.rotation = new Quaternion(QuaternionLeft.x, QuaternionLeft.y, 0,0);
+            carBodyLeft.transform.rotation = new Quaternion(QuaternionLeft.x, QuaternionLeft.y, 0,1);
             // The zeroed motor copy has to be written back, or the joint keeps its old speed.
             wheelJointsLeft[1].motor = motorBackLeft;
             MoveLeft = true;
@@ -369,7 +369,7 @@ public class WheelJointBikeMovement : MonoBehaviour
 
             motorBackRight.motorSpeed = 0f;
             var QuaternionRight = carBodyRight.transform.rotation;
-            carBodyRight.transform.rotation = new Quaternion(QuaternionRight.x, QuaternionRight.y, 0,0);
+            carBodyRight.transform.rotation = new Quaternion(QuaternionRight.x, QuaternionRight.y, 0,1);
             wheelJointsRight[0].motor = motorBackRight;
             MoveRight = true;
             MoveLeft = false;

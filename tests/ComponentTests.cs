@@ -51,7 +51,6 @@ public class ComponentTests : GameTest
             Body("Wall", 2, 0, 0.5f, 4, tag: "Wall");
             draw.lineMaterial = Host.Asset<Material>("Line");
             draw.drawingSlider = new GameObject("Ink").AddComponent<Slider>();
-            draw.drawingSlider.maxValue = 30;
             draw.drawingAmount = 30;
             draw.drawingPercentage = new GameObject("Percentage").AddComponent<Text>();
             var canvas = new GameObject("Canvas");
@@ -90,8 +89,11 @@ public class ComponentTests : GameTest
 
         Host.Frame(Moved(0, 0));
         Assert.False(RedLineShown());
+        // The next point joins the last drawn one, not the rejected point past the wall.
+        Host.Frame(Moved(1, 0));
+        Assert.Equal(5, holder.transform.Cast<Transform>().Count(t => t.name == "ballPrefab(Clone)"));
         Assert.Null(holder.GetComponent<Rigidbody2D>());
-        Host.Frame(Program.Finger(Px(0, 0).x, Px(0, 0).y, TouchPhase.Ended));
+        Host.Frame(Program.Finger(Px(1, 0).x, Px(1, 0).y, TouchPhase.Ended));
         Assert.Equal(2f, holder.GetComponent<Rigidbody2D>().gravityScale);
     }
 
@@ -103,11 +105,10 @@ public class ComponentTests : GameTest
         Host.Frame(Program.Finger(100, 1000, TouchPhase.Moved));
         Host.Frame(Program.Finger(110, 990, TouchPhase.Moved));
         Assert.Null(GameObject.FindGameObjectWithTag("Holder"));
-        // Beside the drawing area the camera ray hits nothing: Draw reads the empty hit's
-        // transform, which throws, and the engine logs it.
+        // Beside the drawing area the camera ray hits nothing, and the touch is passed over.
         Program.Stroke(Px(8.5f, -3), Px(8.6f, -2.5f));
         Assert.Null(GameObject.FindGameObjectWithTag("Holder"));
-        Assert.Contains(Host.Logs, l => l.Contains("NullReferenceException"));
+        Assert.DoesNotContain(Host.Logs, l => l.Contains("Exception"));
         Assert.Equal(30f, draw.drawingSlider.value);
         Program.Stroke(Px(-4, 1), Px(-3, 1), Px(-2, 1));
         Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Drawn"));
@@ -229,6 +230,7 @@ public class ComponentTests : GameTest
         Assert.True(bike.PlayerLeft.activeSelf && !bike.PlayerRight.activeSelf);
         Assert.Equal(new Vector3(3, -2.5f, 0), bike.carBodyLeft.transform.position);
         Assert.Same(bike.carBodyLeft.transform, follow.target);
+        Assert.Equal(1f, bike.carBodyLeft.transform.rotation.w);
         Host.Run(0.6f);
         Assert.Equal(0.8, System.Math.Round(follow.width, 2));
         bike.pressDownGas();
@@ -239,6 +241,7 @@ public class ComponentTests : GameTest
         bike.rotateChange();
         Assert.True(bike.PlayerRight.activeSelf);
         Assert.Equal(new Vector3(3, -2.5f, 0), bike.carBodyRight.transform.position);
+        Assert.Equal(1f, bike.carBodyRight.transform.rotation.w);
     }
 
     [Fact]
@@ -266,7 +269,7 @@ public class ComponentTests : GameTest
             board.AddComponent<BoxCollider>().size = new Vector3(16, 9, 0.2f);
             var block = new GameObject("Block") { tag = "unDrawAble" };
             block.transform.position = new Vector3(2, 0, 0);
-            block.AddComponent<BoxCollider>().size = new Vector3(0.5f, 4, 1);
+            block.AddComponent<BoxCollider>().size = new Vector3(0.5f, 4, 2);
         });
         return draw;
     }
@@ -294,8 +297,14 @@ public class ComponentTests : GameTest
         Mouse(3, 1, true);
         Mouse(4, 1, true);
         Assert.Equal(4, holder.transform.Cast<Transform>().Count(t => t.name == "ballPrefab(Clone)"));
+        // Back on a clear path, the stroke goes on from its last point at the strokes' depth.
+        Mouse(0, 1, true);
+        Mouse(1, 1, true);
+        Assert.Equal(5, holder.transform.Cast<Transform>().Count(t => t.name == "ballPrefab(Clone)"));
+        Transform resumed = holder.transform.Cast<Transform>().Last(t => t.name == "Line").GetChild(0);
+        Assert.True(Vector3.Distance(new Vector3(0, 1, -0.5f), resumed.position) < 1e-3f);
         Assert.Null(holder.GetComponent<Rigidbody>());
-        Mouse(4, 1, false);
+        Mouse(1, 1, false);
         Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ, holder.GetComponent<Rigidbody>().constraints);
         Mouse(-4, -2, true);
         Mouse(-3, -2, true);

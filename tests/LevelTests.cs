@@ -102,10 +102,15 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void ATouchOverTheGameUIDrawsNothing()
+    public void ATouchOverTheGameUIOrPastTheDrawingAreaDrawsNothing()
     {
         Level("GOH1");
         Program.Stroke(new Vector2(1700, 120), new Vector2(1750, 150), new Vector2(1800, 180));
+        Assert.Empty(Holders());
+        // With the bike past the drawing area's end, the camera ray under the finger hits nothing.
+        Program.PlaceBike(60, -3);
+        Host.Run(0.1f);
+        Program.Stroke(Line);
         Assert.Empty(Holders());
         Assert.Equal(30f, Find<SimpleDraw>().drawingSlider.value);
     }
@@ -120,15 +125,16 @@ public class LevelTests : GameTest
         Program.Stroke(new Vector2(700, 600), new Vector2(900, 600));
         Assert.Single(Holders());
         int parts = Host.Find("Holder1").transform.childCount;
+        // The stroke ended when the ink ran out, so the next one after resuming gets its own holder.
         draw.stopDrawing(false);
         Program.Stroke(new Vector2(700, 600), new Vector2(900, 600));
-        Assert.True(Host.Find("Holder1").transform.childCount > parts);
+        Assert.Equal(parts, Host.Find("Holder1").transform.childCount);
+        Assert.Equal(2, Holders().Length);
         Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Drawn"));
         draw.deleteLines();
         Host.Frame();
         Assert.Empty(GameObject.FindGameObjectsWithTag("Drawn"));
-        Assert.Single(Holders());
-        Assert.Equal(4, Host.Find("Holder1").transform.childCount);
+        Assert.Equal(3, Host.Find("Holder1").transform.childCount);
     }
 
     [Fact]
@@ -204,6 +210,20 @@ public class LevelTests : GameTest
         Host.Frame();
         Assert.True(old == null);
         Assert.NotNull(pm.GetActivePlayer());
+    }
+
+    [Fact]
+    public void ABikeWhoseRearWheelIsWedgedInADrawnLineIsLiftedOnASideChange()
+    {
+        Level("GOH1");
+        PlayerMovement pm = Find<PlayerMovement>();
+        Program.PlaceBike(2, -3);
+        var wedge = new GameObject("Segment") { tag = "Drawn" };
+        wedge.transform.position = new Vector3(1.2f, -3.5f, 0);
+        wedge.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.3f);
+        Host.Run(0.3f);
+        pm.rotateChange();
+        Assert.Equal(0f, pm.GetActivePlayer().transform.GetChild(0).position.y, 3);
     }
 
     [Fact]
