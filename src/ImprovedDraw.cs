@@ -265,7 +265,7 @@ public class ImprovedDraw : MonoBehaviour
     {
         // Balls sit distanceFromScreen off the hit point in z, the same offset used by segments
         // and the escape probes.
-        GameObject ballGO = Instantiate(ballPrefab, new Vector3(pos.x, pos.y, pos.z + distanceFromScreen), new Quaternion(0, 0, 0, 0));
+        GameObject ballGO = Instantiate(ballPrefab, new Vector3(pos.x, pos.y, pos.z + distanceFromScreen), new Quaternion(0, 0, 0, 1));
         ballGO.transform.parent = holder.transform;
         ballGO.gameObject.tag = "drawn";
     }

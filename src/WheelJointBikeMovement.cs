@@ -253,7 +253,7 @@ public class WheelJointBikeMovement : MonoBehaviour
         {
             GasTimer = Time.time;
             stopGasTimer = true;
-            if (motorBackLeft.motorSpeed <= maxBwdSpeed)
+            if (motorBackLeft.motorSpeed < maxBwdSpeed)
             {
                 motorBackLeft.motorSpeed += 20;
             }

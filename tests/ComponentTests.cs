@@ -287,6 +287,7 @@ public class ComponentTests : GameTest
         foreach (float x in new[] { -4f, -3f, -2f, -1f }) Mouse(x, 1, true);
         GameObject holder = Host.Find("Holder1");
         Assert.Equal(4, holder.transform.Cast<Transform>().Count(t => t.name == "ballPrefab(Clone)"));
+        Assert.Equal(1f, holder.transform.GetChild(0).rotation.w);
         Transform[] lines = holder.transform.Cast<Transform>().Where(t => t.name == "Line").ToArray();
         Assert.Equal(3, lines.Length);
         BoxCollider segment = lines[0].GetChild(0).GetComponent<BoxCollider>();
