@@ -86,7 +86,7 @@ public class PlayerMovement : MonoBehaviour
 
         // Attach our camera to our rover
         sf = cam.GetComponent<SmoothFollow2D>();
-        sf.target = ActivePlayer.transform;
+        sf.target = ActivePlayer.transform.GetChild(0).transform;
 
         // Get our car body as a Game Object as well as other objects we will use to make sure player cannot flip completely upside down.
         carBodyRight = ActivePlayer.transform.GetChild(0).gameObject;
@@ -432,7 +432,7 @@ public class PlayerMovement : MonoBehaviour
             // be fetched again. Their child order has to match the order used in Start.
             ActivePlayer = Instantiate(RightSidePrefab);
 
-            // The camera now follows the body child. In Start it follows the prefab root instead.
+            // The camera follows the new body child, as in Start.
             sf.target = ActivePlayer.transform.GetChild(0).transform;
             carBodyRight = ActivePlayer.transform.GetChild(0).gameObject;
             from = ActivePlayer.transform.GetChild(0).transform.GetChild(0).gameObject;
