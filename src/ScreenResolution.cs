@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-//Keep the resolution size to 16ï¿½9 - 1920 X 1080
+//Keep the resolution size to 16:9 - 1920 X 1080
 public class ScreenResolution : MonoBehaviour
 {
     int height = 1080;
@@ -13,7 +13,7 @@ public class ScreenResolution : MonoBehaviour
         // polls until it does.
         Screen.SetResolution(width, height, true, 60);
     }
-    //go to the main scene when the resolution is 16ï¿½9
+    //go to the main scene when the resolution is 16:9
     void Update()
     {
         // Loads Main only once the exact size is reported; a device that cannot reach 1920x1080
