@@ -18,7 +18,7 @@ public class ScreenResolution : MonoBehaviour
     {
         // Loads Main only once the exact size is reported; a device that cannot reach 1920x1080
         // never leaves this scene.
-        if(Screen.width == 1920 && Screen.height == 1080)
+        if(Screen.width == width && Screen.height == height)
         {
             SceneManager.LoadScene("Main");
         }

@@ -174,7 +174,7 @@ public class StartAnimation : MonoBehaviour
         
         if (Timer > 0.8f && Timer < 2.0f)
         {
-            bikeSR.color = Color.Lerp(bikeSR.color, new Color(255f, 255f, 255f, 1f), 3f * Time.deltaTime);
+            bikeSR.color = Color.Lerp(bikeSR.color, fullOpacity, 3f * Time.deltaTime);
         }
 
 
@@ -183,7 +183,7 @@ public class StartAnimation : MonoBehaviour
             blackLine.transform.position = Vector3.Lerp(blackLine.transform.position, new Vector3(0f, blackLine.transform.position.y, 0f), 3f * Time.deltaTime);
             blackLine.transform.localScale = Vector3.Lerp(blackLine.transform.localScale, new Vector3(1.2f,1f, 1f), 3f * Time.deltaTime);
 
-            handSR.color = Color.Lerp(handSR.color, new Color(255f, 255f, 255f, 1f), 5f * Time.deltaTime);
+            handSR.color = Color.Lerp(handSR.color, fullOpacity, 5f * Time.deltaTime);
             hand.transform.position = Vector3.Lerp(hand.transform.position, new Vector3(-3.07f, hand.transform.position.y, 0f), 3.6f * Time.deltaTime);
 
 
