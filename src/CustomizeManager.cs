@@ -169,7 +169,7 @@ public class CustomizeManager : MonoBehaviour {
         for (int i = 0; i <
            playerPrefsArray.Length; i++)
         {
-            GameObject newPrefab = Instantiate(itemPrefab, itemsHolder.transform) as GameObject;
+            GameObject newPrefab = Instantiate(itemPrefab, itemsHolder.transform);
             // Items are named by index; equipItem compares these names to detect a second tap on
             // the same item.
             newPrefab.name = i + string.Empty;

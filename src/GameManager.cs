@@ -25,7 +25,7 @@ public class GameManager : MonoBehaviour
         setGeneralSettings();
         setSoundIcon();
 
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // Clears the ShowItems flag of whichever level was last played, so it is false on each
         // launch.

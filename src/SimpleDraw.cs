@@ -137,7 +137,7 @@ public class SimpleDraw : MonoBehaviour {
     //creating a ball at the given position
     void createBall(Vector2 position)
     {
-        GameObject b = Instantiate(ballPrefab, position, Quaternion.identity) as GameObject;            //make a new object
+        GameObject b = Instantiate(ballPrefab, position, Quaternion.identity);                          //make a new object
         b.transform.parent = holder.transform;                                                          //make the parent of the object the holder object
         // Each ball costs a fixed 0.1 of ink on top of the segment length charged in fillGaps.
         drawingSlider.value -= 0.1f;
