@@ -226,32 +226,32 @@ public class ImprovedDraw : MonoBehaviour
         // pair made of points 0 and 1 is never checked.
         for (int i = count - 1; i> 1; i--)
         {
-            Vector3 tmp1 = trackPoints[i];
-            Vector3 tmp2 = trackPoints[i - 1];
-            Vector3 tmp3 = tmp2 - tmp1;
+            Vector3 current = trackPoints[i];
+            Vector3 previous = trackPoints[i - 1];
+            Vector3 direction = previous - current;
 
-            tmp1.z = tmp1.z + distanceFromScreen;
-            tmp2.z = tmp2.z + distanceFromScreen;
+            current.z = current.z + distanceFromScreen;
+            previous.z = previous.z + distanceFromScreen;
 
             // The key is the pair of shifted points as text, so each pair is cast against at most
             // once until mouse-up clears the dictionary.
-            string s = tmp1.ToString() + tmp2.ToString();
+            string key = current.ToString() + previous.ToString();
 
-            if(!dictionary.ContainsKey(s))
+            if(!dictionary.ContainsKey(key))
             {
-                dictionary.Add(s, 1);
+                dictionary.Add(key, 1);
 
                 RaycastHit rayHit;
-                Ray ray1 = new Ray(tmp1, tmp3);
+                Ray ray1 = new Ray(current, direction);
 
-                if (Physics.Raycast(ray1, out rayHit, Vector3.Distance(tmp1, tmp2)))
+                if (Physics.Raycast(ray1, out rayHit, Vector3.Distance(current, previous)))
                 {
                     countRays += 1;
                     string hitName = rayHit.transform.name;
 
                     if (hitName.Contains("Holder") || hitName == "Player" || hitName.Contains("wall"))
                     {
-                        return tmp2;
+                        return previous;
                     }
                 }
             }
@@ -312,11 +312,11 @@ public class ImprovedDraw : MonoBehaviour
 
         Vector3[] positions = { A, B };
 
-        float tmp = Vector3.Distance(A, B);
+        float distance = Vector3.Distance(A, B);
 
         // Points no more than dis apart get no segment; the ball at the new point alone covers the
         // gap.
-        if (tmp > dis)
+        if (distance > dis)
         {
             //create line.
             line = new GameObject("Line").AddComponent<LineRenderer>();
@@ -338,8 +338,7 @@ public class ImprovedDraw : MonoBehaviour
             Vector3 colliderPos = (A + B) / 2.0f;
             collider.transform.position = colliderPos;
             Vector3 colliderDir = B - A;
-            Quaternion tmpQuaternion = Quaternion.LookRotation(colliderDir);
-            collider.transform.rotation = tmpQuaternion;
+            collider.transform.rotation = Quaternion.LookRotation(colliderDir);
         }
         else
         {
