@@ -255,34 +255,34 @@ public class Draw : MonoBehaviour
 
                                     Vector2 forwardCheck = hit.point - lastPos;
                                     RaycastHit2D[] hits = Physics2D.RaycastAll(lastPos, forwardCheck, Vector2.Distance(lastPos, hit.point));
-                                    HashSet<string> s = new HashSet<string>();
-                                    string a = string.Empty;
+                                    HashSet<string> hitTags = new HashSet<string>();
+                                    string joinedTags = string.Empty;
 
                                     foreach (RaycastHit2D h in hits)
                                     {
-                                        s.Add(h.transform.tag);
+                                        hitTags.Add(h.transform.tag);
                                     }
 
-                                    foreach (string k in s)
+                                    foreach (string k in hitTags)
                                     {
-                                        a += k + " ";
+                                        joinedTags += k + " ";
                                     }
 
                                     // Tags are joined with spaces into one string, so Contains
                                     // also matches tags that merely contain these words.
-                                    if (a.Contains("Wall") || a.Contains("Holder"))
+                                    if (joinedTags.Contains("Wall") || joinedTags.Contains("Holder"))
                                     {
 
                                         setDirectionLinePositions(directionLine, lastPos, hit.point);
 
                                     }
 
-                                    if (!a.Contains("Wall") && a.Contains("Holder"))
+                                    if (!joinedTags.Contains("Wall") && joinedTags.Contains("Holder"))
                                     {
                                         setDirectionLinePositions(directionLine, lastPos, hit.point);
                                     }
 
-                                    if (a.Contains("Drawn") && !a.Contains("Wall") && !a.Contains("Holder"))
+                                    if (joinedTags.Contains("Drawn") && !joinedTags.Contains("Wall") && !joinedTags.Contains("Holder"))
                                     {
                                         if (directionLine != null)
                                             Destroy(directionLine.gameObject);
@@ -292,7 +292,7 @@ public class Draw : MonoBehaviour
 
                                     }
 
-                                    if (!a.Contains("Wall") && !a.Contains("Holder"))
+                                    if (!joinedTags.Contains("Wall") && !joinedTags.Contains("Holder"))
                                     {
                                         if (directionLine != null)
                                             Destroy(directionLine.gameObject);

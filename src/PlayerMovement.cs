@@ -148,18 +148,18 @@ public class PlayerMovement : MonoBehaviour
             // The ray is 3 units long. Any hit that is not the rover's own rear wheel, body or the
             // drawing area counts as ground.
             RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction, 3);
-            string pickUp = string.Empty;
+            string hitNames = string.Empty;
             foreach (RaycastHit2D hit in hits)
             {
                 if (hit.transform.name != "backWheel_Right" && hit.transform.name != "backWheel_Left" &&
                 hit.transform.name != "DrawingArea" && hit.transform.name != "CarBody_Right" && hit.transform.name != "CarBody_Left")
                 {
-                    pickUp += hit.transform.name;
+                    hitNames += hit.transform.name;
                 }
             }
             // Hit names are concatenated, so an empty string means that every hit within 3 units
             // was one of the ignored parts.
-            if (pickUp == string.Empty)
+            if (hitNames == string.Empty)
             {
                 isGrounded = false;
             }
@@ -377,14 +377,14 @@ public class PlayerMovement : MonoBehaviour
         Ray2D ray = new Ray2D(from, (to - from));
         RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction, Vector3.Distance(from, to));
         Debug.DrawRay(ray.origin, ray.direction, Color.red, Vector3.Distance(from, to));
-        string pickUp = string.Empty;
+        string hitTags = string.Empty;
         foreach (RaycastHit2D hit in hits)
         {
-            pickUp += hit.transform.tag;
+            hitTags += hit.transform.tag;
         }
         // Tags are concatenated before the search, so a match anywhere in the joined string
         // counts.
-        if (pickUp.Contains("Wall") || pickUp.Contains("Drawn"))
+        if (hitTags.Contains("Wall") || hitTags.Contains("Drawn"))
         {
             return true;
         }
@@ -399,12 +399,12 @@ public class PlayerMovement : MonoBehaviour
         Ray2D ray = new Ray2D(f, (to - f));
         RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction, Vector3.Distance(f, to) * 1.5f);
         Debug.DrawRay(ray.origin, ray.direction, Color.black, Vector3.Distance(f, to));
-        string pickUp = string.Empty;
+        string hitTags = string.Empty;
         foreach (RaycastHit2D hit in hits)
         {
-            pickUp += hit.transform.tag;
+            hitTags += hit.transform.tag;
         }
-        if (pickUp.Contains("Drawn"))
+        if (hitTags.Contains("Drawn"))
         {
             return true;
         }

@@ -129,7 +129,7 @@ public class WheelJointBikeMovement : MonoBehaviour
             // The ray goes 3 units straight down from the active rear wheel and collects every
             // collider it crosses.
             RaycastHit2D[] hitResult = Physics2D.RaycastAll(ray.origin, ray.direction, 3);
-            string hitWallName = string.Empty;
+            string hitNames = string.Empty;
             foreach (var item in hitResult)
             {
                 // Hits on the bike's own parts and on DrawingArea are skipped, so only other
@@ -138,10 +138,10 @@ public class WheelJointBikeMovement : MonoBehaviour
                 {
                     // Names are joined only to test whether anything was hit. The text itself is
                     // never read.
-                    hitWallName += item.transform.name;
+                    hitNames += item.transform.name;
                 }
             }
-            if (hitWallName == string.Empty)
+            if (hitNames == string.Empty)
             {
                 isGrounded = false;
             }
