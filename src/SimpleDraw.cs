@@ -82,10 +82,10 @@ public class SimpleDraw : MonoBehaviour {
                 //if the touch moved
                 if (Input.GetTouch(0).phase == TouchPhase.Moved)
                     {
-                        Ray Ray = cam.ScreenPointToRay(Input.GetTouch(0).position);                                 //generate a ray from the touching location
+                        Ray ray = cam.ScreenPointToRay(Input.GetTouch(0).position);                                 //generate a ray from the touching location
                         // Physics2D.Raycast is given a 3D ray's origin and direction truncated to
                         // 2D; if nothing is hit, nothing is drawn.
-                        RaycastHit2D hit = Physics2D.Raycast(Ray.origin, Ray.direction);                            //gor and check if something hit
+                        RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);                            //gor and check if something hit
                         Vector3 point = hit.point;                                                                  //get the point on the screen (flat plain)
                         // Skips creating a duplicate ball when the finger reports movement but
                         // lands on the same hit point.
