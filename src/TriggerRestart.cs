@@ -6,7 +6,7 @@ public class TriggerRestart : MonoBehaviour {
     [SerializeField] public LevelManager lm;
 
     /// <summary>
-    /// Restarts only after a win, and only for colliders whose parent is the spawned player object.
+    /// Restarts only before a win, and only for colliders whose parent is the spawned player object.
     /// </summary>
     void OnTriggerEnter2D(Collider2D col)
     {
