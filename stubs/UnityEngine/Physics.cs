@@ -54,7 +54,7 @@ namespace UnityEngine
             var hits = new List<RaycastHit>();
             foreach (BoxCollider box in World.Live<BoxCollider>())
             {
-                if (box.gameObject.layer == 2) continue;
+                if (box.gameObject.layer == Physics2D.IgnoreRaycastLayer) continue;
                 Quaternion r = box.transform.rotation;
                 Vector3[] axes = { r * Vector3.right, r * Vector3.up, r * Vector3.forward };
                 Vector3 half = Vector3.Scale(box.size, box.transform.lossyScale) / 2f;

@@ -62,7 +62,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        const int IgnoreRaycastLayer = 2;
+        internal const int IgnoreRaycastLayer = 2;
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
             => RaycastAll(origin, direction, distance).FirstOrDefault();
